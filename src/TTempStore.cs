@@ -380,7 +380,7 @@ namespace Utils
 		{
 			// Uses the implicit conversion below, which builds a new DirectoryInfo on every call.
 			DirectoryInfo di = (DirectoryInfo)this;
-			FileInfo[] rgFi = di.GetFiles(this.EnumerationMask);
+			FileInfo[] rgFi = di.GetFiles(_strMask);
 			foreach (FileInfo f in rgFi)
 			{
 				yield return f;

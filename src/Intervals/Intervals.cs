@@ -164,8 +164,7 @@ namespace Utils.Intervals {
               break;
             } else {
               // ...а конец за пределом, то образуется +1 новьх интервал
-              line.AddBefore(node, new TInterval(_value));
-              node = node.Previous;
+              line.AddAfter(node, new TInterval(_value));
               break;
             }
           } else {
@@ -206,6 +205,8 @@ namespace Utils.Intervals {
             } else {
               if (_first.Prorerty == _next.Prorerty) {
                 _first.End = _next.End;
+                line.Remove(node.Next);
+                continue;
               } else {
                 // With different tags the earlier interval keeps the shared numbers, e.g. [1,5]
                 // then [4,8] leaves [6,8].

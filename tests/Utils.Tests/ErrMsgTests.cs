@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using Utils;
 using Wintellect.PowerCollections;
@@ -27,59 +25,6 @@ namespace Utils.Tests
             ErrMsg.BeforeErrorMessage -= m_answerOk;
         }
 
-        private static readonly BlockingCollection<Action> s_uiWork = StartUiThread();
-
-        /// <summary>
-        /// Under Mono a message loop on a second thread gets no timer ticks, so every loop runs on
-        /// this one STA thread, one after another.
-        /// </summary>
-        private static BlockingCollection<Action> StartUiThread()
-        {
-            var work = new BlockingCollection<Action>();
-            var thread = new Thread(() => { foreach (Action action in work.GetConsumingEnumerable()) action(); });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.IsBackground = true;
-            thread.Start();
-            return work;
-        }
-
-        /// <summary>
-        /// Runs show inside a message loop; each time an ErrMsg is up, onDialog gets it.
-        /// </summary>
-        private static T InMessageLoop<T>(Func<T> show, Action<ErrMsg> onDialog)
-        {
-            T result = default(T);
-            Exception error = null;
-            var done = new ManualResetEventSlim();
-            s_uiWork.Add(() =>
-            {
-                var start = new System.Windows.Forms.Timer { Interval = 1 };
-                var watch = new System.Windows.Forms.Timer { Interval = 50 };
-                start.Tick += (s, e) =>
-                {
-                    start.Stop();
-                    watch.Start();
-                    try { result = show(); } catch (Exception ex) { error = ex; }
-                    watch.Stop();
-                    Application.ExitThread();
-                };
-                watch.Tick += (s, e) =>
-                {
-                    var dialog = Application.OpenForms.OfType<ErrMsg>().FirstOrDefault(f => f.Visible);
-                    if (dialog == null) return;
-                    watch.Stop();
-                    try { onDialog(dialog); } catch (Exception ex) { error = ex; dialog.Close(); }
-                    watch.Start();
-                };
-                start.Start();
-                Application.Run();
-                done.Set();
-            });
-            Assert.True(done.Wait(TimeSpan.FromSeconds(60)), "the message loop did not end");
-            if (error != null) throw error;
-            return result;
-        }
-
         private static IEnumerable<Control> AllControls(Control parent)
         {
             foreach (Control c in parent.Controls)
@@ -99,7 +44,7 @@ namespace Utils.Tests
         {
             int closedHeight = 0, openHeight = 0;
             bool hiddenWhileUp = false;
-            var result = InMessageLoop(() => ErrMsg.Show("Сохранить?", ErrFlags.Ask, "подробности"), dialog =>
+            var result = MessageLoop.Run(() => ErrMsg.Show("Сохранить?", ErrFlags.Ask, "подробности"), dialog =>
             {
                 hiddenWhileUp = ProgressObject.globalHideFlag;
                 Assert.NotNull(AllControls(dialog).OfType<PictureBox>().Single().Image);
@@ -127,7 +72,7 @@ namespace Utils.Tests
                 new Pair<string, DialogResult>("Первый", DialogResult.Abort),
                 new Pair<string, DialogResult>("Второй", DialogResult.Ignore),
             };
-            var result = InMessageLoop(() => ErrMsg.Show("Выберите", ErrFlags.EnterButtonName, buttons),
+            var result = MessageLoop.Run(() => ErrMsg.Show("Выберите", ErrFlags.EnterButtonName, buttons),
                 dialog => FindButton(dialog, "Второй").PerformClick());
             Assert.Equal(DialogResult.Ignore, result);
         }
@@ -136,7 +81,7 @@ namespace Utils.Tests
         public void TheWideFormTakesThreeQuartersOfTheScreen()
         {
             int width = 0;
-            InMessageLoop(() => ErrMsg.Show("широко", ErrFlags.Info, "", "", 10.2, true), dialog =>
+            MessageLoop.Run(() => ErrMsg.Show("широко", ErrFlags.Info, "", "", 10.2, true), dialog =>
             {
                 width = dialog.Width;
                 FindButton(dialog, "OK").PerformClick();
@@ -156,12 +101,12 @@ namespace Utils.Tests
                 Assert.Null(seen);
 
                 ErrMsg.shutup = true;
-                Assert.Equal(DialogResult.Cancel, InMessageLoop(() => ErrMsg.Show("молчим"), dialog => dialog.Close()));
+                Assert.Equal(DialogResult.Cancel, MessageLoop.Run(() => ErrMsg.Show("молчим"), dialog => dialog.Close()));
                 Assert.Equal("молчим", seen);
                 ErrMsg.shutup = false;
 
                 ErrMsg.BeforeErrorMessage += m_answerOk;
-                Assert.Equal(DialogResult.OK, InMessageLoop(() => ErrMsg.Show("отвечу сам", ErrFlags.Ask), dialog => dialog.Close()));
+                Assert.Equal(DialogResult.OK, MessageLoop.Run(() => ErrMsg.Show("отвечу сам", ErrFlags.Ask), dialog => dialog.Close()));
                 Assert.Equal("отвечу сам", seen);
             }
             finally
@@ -175,7 +120,7 @@ namespace Utils.Tests
         {
             var ex = new InvalidOperationException("сбой\\nвторая строка", new Exception("внутри"));
             string details = null;
-            InMessageLoop(() => { ErrMsg.ShowError("Загрузка", ex, true); return 0; }, dialog =>
+            MessageLoop.Run(() => { ErrMsg.ShowError("Загрузка", ex, true); return 0; }, dialog =>
             {
                 details = string.Join("|", AllControls(dialog).OfType<TextBox>().Select(t => t.Text));
                 FindButton(dialog, "OK").PerformClick();
@@ -186,7 +131,7 @@ namespace Utils.Tests
             Assert.Contains("INNER EXCEPTION:внутри", entry.Message);
             Assert.Contains("INNER EXCEPTION:внутри", details);
 
-            InMessageLoop(() => { ErrMsg.ShowError("Без лога", ex, "вызов"); return 0; },
+            MessageLoop.Run(() => { ErrMsg.ShowError("Без лога", ex, "вызов"); return 0; },
                 dialog => FindButton(dialog, "OK").PerformClick());
             Assert.Single(m_log);
         }
@@ -218,7 +163,7 @@ namespace Utils.Tests
             ErrMsg.BeforeErrorMessage += record;
             try
             {
-                var items = InMessageLoop(() => All.OfThose<int>(1, "два", 3).ToArray(), dialog => dialog.Close());
+                var items = MessageLoop.Run(() => All.OfThose<int>(1, "два", 3).ToArray(), dialog => dialog.Close());
                 Assert.Equal(new[] { 1, 3 }, items.OrderBy(i => i).ToArray());
                 Assert.NotNull(seen);
             }
