@@ -199,10 +199,6 @@ namespace Utils.Dialogs
 
         private void ToggleButton_Click(object sender, RoutedEventArgs e)
         {
-            if (sender != null && sender is ToggleButton)
-            {
-                ((ToggleButton)sender).IsChecked = !((ToggleButton)sender).IsChecked;
-            }
         }
     }
 
