@@ -4,6 +4,7 @@ using System.Text;
 using System.Windows;
 using System.Diagnostics;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace Utils
 {
@@ -157,9 +158,11 @@ namespace Utils
 		/// <summary>
 		/// The first call with a key starts a timer and the second stops and reports it. The hit
 		/// count keeps growing for that key until timeresethits is called. Calls are dropped from
-		/// builds without DEBUG.
+		/// builds without DEBUG. Calls are serialized, since PrintSample calls this from the
+		/// finalizer thread.
 		/// </summary>
 		[Conditional("DEBUG")]
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		public static void time(String _str)
 		{
 			if (s_times.ContainsKey(_str))
@@ -185,6 +188,7 @@ namespace Utils
 				s_times.Add(_str, sw);
 			}
 		}
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		public static void timeresethits()
 		{
 			s_hits.Clear();

@@ -83,8 +83,8 @@ namespace Utils
 
         public static DialogResult Show(string _Text, ErrFlags _Flag, string _Info, string _Caption, double _TextSize, bool _LargeWidth, List<Pair<string, DialogResult>> _NameButton)
         {
-            // The flag is cleared only in ErrMsg_FormClosing. If the dialog is never shown (no
-            // message loop, a handler that answers, or shutup), nothing here clears it.
+            // The flag is cleared in ErrMsg_FormClosing, and again before returning for a dialog
+            // that was never shown (no message loop, a handler that answers, or shutup).
             ProgressObject.globalHideFlag = true;
             DialogResult result = DialogResult.Cancel;
             // Without a running message loop nothing is shown, BeforeErrorMessage is not raised,
@@ -121,6 +121,7 @@ namespace Utils
                         result = evArgs.DialogResult;
                 }
             }
+            ProgressObject.globalHideFlag = false;
             return result;
         }
         public static DialogResult Show(string _Text)

@@ -98,8 +98,8 @@ namespace Utils
 		{
 			DirectoryInfo di = new DirectoryInfo(strFolder);
 			// With no extension the mask ends in "*", so files with any extension match. Example:
-			// "_id-7*.bin".
-			string strMask = string.Format("_id-{0}*{1}", _id, string.IsNullOrEmpty(strExtension) ? "*" : strExtension);
+			// "_id-7_*.bin"; the "_" after the id keeps id 70 out.
+			string strMask = string.Format("_id-{0}_*{1}", _id, string.IsNullOrEmpty(strExtension) ? "*" : strExtension);
 			FileInfo[] rgFis = di.GetFiles(strMask);
 			// Only the first match is returned, and null when nothing matches.
 			return rgFis.Length > 0 ? rgFis[0].FullName : null;
@@ -116,7 +116,7 @@ namespace Utils
 		public string FindFileByName(string _strName)
 		{
 			DirectoryInfo di = new DirectoryInfo(strFolder);
-			string strMask = string.Format("*_Name-{0}*{1}", _strName, string.IsNullOrEmpty(strExtension) ? "*" : strExtension);
+			string strMask = string.Format("*_Name-{0}{1}", _strName, string.IsNullOrEmpty(strExtension) ? ".*" : strExtension);
 			FileInfo[] rgFis = di.GetFiles(strMask);
 			return rgFis.Length > 0 ? rgFis[0].FullName : null;
 		}
@@ -124,7 +124,7 @@ namespace Utils
 		public bool isFileWithIdExists(int _id)
 		{
 			DirectoryInfo di = new DirectoryInfo(strFolder);
-			string strMask = string.Format("_id-{0}*{1}", _id, string.IsNullOrEmpty(strExtension) ? "*" : strExtension);
+			string strMask = string.Format("_id-{0}_*{1}", _id, string.IsNullOrEmpty(strExtension) ? "*" : strExtension);
 			FileInfo[] rgFis = di.GetFiles(strMask);
 			return rgFis.Length > 0;
 		}
@@ -132,7 +132,7 @@ namespace Utils
 		public bool isFileWithNameExists(string _strName)
 		{
 			DirectoryInfo di = new DirectoryInfo(strFolder);
-			string strMask = string.Format("*_Name-{0}*{1}", _strName, string.IsNullOrEmpty(strExtension) ? "*" : strExtension);
+			string strMask = string.Format("*_Name-{0}{1}", _strName, string.IsNullOrEmpty(strExtension) ? ".*" : strExtension);
 			FileInfo[] rgFis = di.GetFiles(strMask);
 			return rgFis.Length > 0;
 		}
@@ -140,7 +140,7 @@ namespace Utils
 		public bool FileWithNameDelete(string _strName)
 		{
 			DirectoryInfo di = new DirectoryInfo(strFolder);
-			string strMask = string.Format("*_Name-{0}*{1}", _strName, string.IsNullOrEmpty(strExtension) ? "*" : strExtension);
+			string strMask = string.Format("*_Name-{0}{1}", _strName, string.IsNullOrEmpty(strExtension) ? ".*" : strExtension);
 			FileInfo[] rgFis = di.GetFiles(strMask);
 			bool bHit = false;
 			// A failed delete is reported and the loop goes on. The result is true when any file
@@ -223,7 +223,16 @@ namespace Utils
 					// TimeSpan.Days counts whole days only. With 3 days to live, a file is removed
 					// only when it is at least 4 full days old.
 					if ((DateTime.Now - fileToDelete.CreationTime).Days > s_iDaysToLive)
-						fileToDelete.Delete();
+					{
+						try
+						{
+							fileToDelete.Delete();
+						}
+						catch (IOException)
+						{
+							// a file still open stays until a later exit
+						}
+					}
 				}
 				// A folder is removed only when it is itself old enough and no files are left in
 				// it after the pass above.

@@ -63,7 +63,7 @@ namespace Utils.Intervals {
           throw new ArgumentOutOfRangeException("Задан неверный параметр!");
         }
         Int32 o = 0;
-        for (LinkedListNode<TInterval> _ = line.Find(this.line.First.Value); _ != null; _ = _.Next) {
+        for (LinkedListNode<TInterval> _ = line.First; _ != null; _ = _.Next) {
           if (o == _value) {
             return _.Value;
           }

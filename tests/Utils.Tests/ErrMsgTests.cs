@@ -99,6 +99,7 @@ namespace Utils.Tests
             {
                 Assert.Equal(DialogResult.Cancel, ErrMsg.Show("без цикла"));
                 Assert.Null(seen);
+                Assert.False(ProgressObject.globalHideFlag);
 
                 ErrMsg.shutup = true;
                 Assert.Equal(DialogResult.Cancel, MessageLoop.Run(() => ErrMsg.Show("молчим"), dialog => dialog.Close()));
@@ -108,6 +109,7 @@ namespace Utils.Tests
                 ErrMsg.BeforeErrorMessage += m_answerOk;
                 Assert.Equal(DialogResult.OK, MessageLoop.Run(() => ErrMsg.Show("отвечу сам", ErrFlags.Ask), dialog => dialog.Close()));
                 Assert.Equal("отвечу сам", seen);
+                Assert.False(ProgressObject.globalHideFlag);
             }
             finally
             {

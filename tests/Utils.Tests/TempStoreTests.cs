@@ -57,6 +57,25 @@ namespace Utils.Tests
         }
 
         [Fact]
+        public void AnIdOrANameFindsOnlyItsOwnFilesNotThoseWithLongerOnes()
+        {
+            ITempStore byId = TTempStore.GetStore(m_name, ".bin");
+            byId.SaveFileWithId(new byte[] { 70 }, 70);
+            Assert.False(byId.isFileWithIdExists(7));
+            Assert.Null(byId.GetFileById(7));
+
+            foreach (string extension in new[] { ".bin", null })
+            {
+                ITempStore store = TTempStore.GetStore(m_name + extension + "-names", extension);
+                store.SaveFileWithName(new byte[] { 2 }, "ab");
+                Assert.False(store.isFileWithNameExists("a"));
+                Assert.Null(store.GetFileByName("a"));
+                Assert.False(store.FileWithNameDelete("a"));
+                Assert.Equal(new byte[] { 2 }, store.GetFileByName("ab"));
+            }
+        }
+
+        [Fact]
         public void EmptyAndLegacyStores()
         {
             TTempStore.GetStore(m_name).SaveFileWithName(new byte[] { 1 }, "x");
