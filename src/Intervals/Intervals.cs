@@ -35,11 +35,11 @@ namespace Utils.Intervals {
     }
     #region ICloneable Members
     Object ICloneable.Clone() {
-      TInterval _ = new TInterval();
-      _.Start = this.Start;
-      _.End = this.End;
-      _.Prorerty = this.Prorerty;
-      return _;
+      TInterval clone = new TInterval();
+      clone.Start = this.Start;
+      clone.End = this.End;
+      clone.Prorerty = this.Prorerty;
+      return clone;
     }
     #endregion
   }
@@ -51,9 +51,9 @@ namespace Utils.Intervals {
     public IEnumerable<Int32> GetNumbers() {
       // Yields every integer of every interval in list order, e.g. [1,3] and [7,7] give 1, 2, 3,
       // 7.
-      foreach (TInterval _ in this)
-        for (int o = _.Start; o <= _.End; ++o)
-          yield return o;
+      foreach (TInterval interval in this)
+        for (int number = interval.Start; number <= interval.End; ++number)
+          yield return number;
     }
     //строим связанный список
     private LinkedList<TInterval> line = new LinkedList<TInterval>();
@@ -62,12 +62,12 @@ namespace Utils.Intervals {
         if (_value < 0) {
           throw new ArgumentOutOfRangeException("Задан неверный параметр!");
         }
-        Int32 o = 0;
-        for (LinkedListNode<TInterval> _ = line.First; _ != null; _ = _.Next) {
-          if (o == _value) {
-            return _.Value;
+        Int32 index = 0;
+        for (LinkedListNode<TInterval> node = line.First; node != null; node = node.Next) {
+          if (index == _value) {
+            return node.Value;
           }
-          o++;
+          index++;
         }
         throw new ArgumentOutOfRangeException("Задан неверный параметр!");
       }
@@ -79,14 +79,13 @@ namespace Utils.Intervals {
     }
     public Int32 Count {
       get {
-        Int32 _ = 0;
+        Int32 count = 0;
         if (this.First == null) return 0;
-        TInterval value = new TInterval(this.First);
-        foreach (TInterval o in this) {
+        foreach (TInterval interval in this) {
           // Counts numbers, not intervals: [3,5] and [10,10] give 3 + 1 = 4.
-          _ += o.End - o.Start + 1;
+          count += interval.End - interval.Start + 1;
         }
-        return _;
+        return count;
       }
     }
     public TIntervals() {
@@ -132,7 +131,6 @@ namespace Utils.Intervals {
       TInterval value = new TInterval();
       TInterval _first = new TInterval();
       TInterval _next = new TInterval();
-      TInterval valu = new TInterval();
       LinkedListNode<TInterval> node;
       // This swaps bounds in the caller's object. The list stores copies, never this object.
       if (_value.End < _value.Start) {
@@ -228,9 +226,6 @@ namespace Utils.Intervals {
     public void Remove(TInterval _value) {
       //для начала поставим интроверты в правильном порядке
       TInterval value = new TInterval();
-      TInterval _first = new TInterval();
-      TInterval _next = new TInterval();
-      TInterval valu = new TInterval();
       LinkedListNode<TInterval> node;
 
       if (_value.End < _value.Start) {
@@ -275,9 +270,9 @@ namespace Utils.Intervals {
     /// </summary>
     public TInterval isInInterval(Int32 _value) {
       if (CountIntervals == 0) return null;
-      for (LinkedListNode<TInterval> _ = line.Find(this.First); _ != null; _ = _.Next) {
-        if (_.Value.Start <= _value && _.Value.End >= _value) {
-          return _.Value;
+      for (LinkedListNode<TInterval> node = line.Find(this.First); node != null; node = node.Next) {
+        if (node.Value.Start <= _value && node.Value.End >= _value) {
+          return node.Value;
         }
       }
       return null;
@@ -340,12 +335,12 @@ namespace Utils.Intervals {
     Object ICloneable.Clone() {
       // This is a deep copy: it re-inserts clones, so changing one set's intervals leaves the
       // other unchanged.
-      TIntervals _ = new TIntervals();
-      foreach (TInterval o in this) {
-        TInterval value = (TInterval)(((ICloneable)o).Clone());
-        _.Insert(value);
+      TIntervals clone = new TIntervals();
+      foreach (TInterval interval in this) {
+        TInterval value = (TInterval)(((ICloneable)interval).Clone());
+        clone.Insert(value);
       }
-      return _;
+      return clone;
     }
 
     #endregion
