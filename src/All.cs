@@ -4,10 +4,10 @@ using Wintellect.PowerCollections;
 namespace Utils
 {
   public static class All {
-    public static int Sum<T>(IEnumerable<T> items, System.Converter<T, int> _2) {
+    public static int Sum<T>(IEnumerable<T> items, System.Converter<T, int> _selector) {
       int sum = 0;
       foreach (var item in items) {
-        sum += _2(item);
+        sum += _selector(item);
       }
       return sum;
     }
@@ -23,20 +23,20 @@ namespace Utils
     /// duplicates and decides the output order.
     /// </summary>
     public static IEnumerable<T> OfThose<T>(params object[] items) {
-      Set<T> _ = new Set<T>();
+      Set<T> set = new Set<T>();
       foreach (var item in items) {
         if (item is T) {
-          _.Add((T)item);
+          set.Add((T)item);
         } else if (item is IEnumerable<T>) {
           foreach (T element in (IEnumerable<T>)item) {
-            _.Add(element);
+            set.Add(element);
           }
         } else {
           ErrMsg.Show("вероятно тут ошибка. хотя я не уверен но все равно стоит посмотреть в TTempFileStore в 558 строке");
         }
       }
       // Nothing here runs, the dialog included, until the caller starts iterating.
-      foreach (T item in _) {
+      foreach (T item in set) {
         yield return item;
       }
     }

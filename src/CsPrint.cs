@@ -85,8 +85,6 @@ namespace Utils
 		private static string formatfstringstack(String _strFormat, params object[] _msg)
 		{
 			StackTrace st = new StackTrace(2, true);
-			List<StackFrame> rgsf = new List<StackFrame>();
-
 
 			StringBuilder sb = new StringBuilder();
 			// Frames with no source file information are skipped. The chain runs from the
