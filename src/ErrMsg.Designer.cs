@@ -136,7 +136,7 @@ namespace Utils
             this.Text = "Сообщение об ошибке";
             this.TopMost = true;
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.ErrMsg_FormClosing);
-            this.Load += new System.EventHandler(this.TFErrMess_Load);
+            this.Load += new System.EventHandler(this.ErrMsg_Load);
             this.tableLayoutPanel1.ResumeLayout(false);
             this.tableLayoutPanel1.PerformLayout();
             this.tableLayoutPanel2.ResumeLayout(false);

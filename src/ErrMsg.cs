@@ -163,7 +163,7 @@ namespace Utils
             // {4} places the caller's text first. Literal backslash-n pairs in the exception
             // message become real line breaks. An inner exception contributes only its message, or
             // "no".
-            string m_Info = string.Format("{4}: {0}\n\n SOURCE: {1}\n\n STACK:{2}\n\n INNER EXCEPTION:{3}",
+            string info = string.Format("{4}: {0}\n\n SOURCE: {1}\n\n STACK:{2}\n\n INNER EXCEPTION:{3}",
                                 _ex.Message.Replace("\\n", "\n"), _ex.Source, _ex.StackTrace,
                                 _ex.InnerException == null ? "no" : _ex.InnerException.Message, _Text);
 
@@ -171,10 +171,10 @@ namespace Utils
             {
                 // LogError is called without a null check, so a handler must be assigned before
                 // logging is requested here or through any Log method.
-                LogError(null, new LogErrorEventArgs("выводош", m_Info));
+                LogError(null, new LogErrorEventArgs("выводош", info));
             }
 
-            Show(_Text, ErrFlags.Error, m_Info);
+            Show(_Text, ErrFlags.Error, info);
         }
 
         // вывод ошибки без занесения в таблицу ошибок
@@ -198,7 +198,7 @@ namespace Utils
                 Close();
                 return;
             }
-            // Results are chosen by caption text, so a caption changed in TFErrMess_Load must be
+            // Results are chosen by caption text, so a caption changed in ErrMsg_Load must be
             // changed here too.
             switch (b.Text)
             {
@@ -259,7 +259,7 @@ namespace Utils
             }    
         }
 
-        private void TFErrMess_Load(object sender, EventArgs e)
+        private void ErrMsg_Load(object sender, EventArgs e)
         {
             //Title
             if (this.Text == "") this.Text = Application.ProductName;
