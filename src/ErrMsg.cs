@@ -20,8 +20,8 @@ namespace Utils
         public List<Pair<string, DialogResult>> m_NameButton = new List<Pair<string, DialogResult>>();
         private int m_TabIndex;
 
-        const int MINWIDTH = 250;
-        const int MAXWIDTH = 360;
+        const int MINHEIGHT = 250;
+        const int MAXHEIGHT = 360;
         const double defaultTextSize = 10.2;
 
         public static bool shutup = false;
@@ -211,9 +211,7 @@ namespace Utils
                 case "Подробнее <<<":
                         tbInfo.Visible = !tbInfo.Visible;
                         b.Text = tbInfo.Visible ? "Подробнее <<<" : "Подробнее >>>";
-                        // The width constants serve as form heights: 360 with details shown, 250
-                        // with them hidden.
-                        this.Height = tbInfo.Visible ? MAXWIDTH : MINWIDTH;
+                        this.Height = tbInfo.Visible ? MAXHEIGHT : MINHEIGHT;
                         break;
 
                 case "Да":
@@ -265,7 +263,7 @@ namespace Utils
             if (this.Text == "") this.Text = Application.ProductName;
             //Размеры по умолчанию
             if (!m_LargeWidth)
-                this.Height = MINWIDTH;
+                this.Height = MINHEIGHT;
 
             //Сообщение
             LoadTextToTextBox(m_Text, tbText, m_TextSize);
